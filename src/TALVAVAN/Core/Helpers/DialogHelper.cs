@@ -1,0 +1,42 @@
+using Android.Graphics.Drawables;
+using System.IO;
+using Android.Util;
+using Android.App;
+using Android.Widget;
+using Android.Content;
+using Java.Net;
+using Android.Graphics;
+using TALVAVAN.Core.Database;
+using Newtonsoft.Json;
+using TALVAVAN.Core;
+using Org.Json;
+using Android.Content.PM;
+using Android;
+using TALVAVAN;
+
+namespace TALVAVAN.Core.Helpers
+{
+	public class DialogHelper : Activity
+	{
+		/// <summary>
+		/// Show returns at once, so this method returns true; the Ok handler changes result only
+		/// afterwards.
+		/// </summary>
+		public static bool ShowOKAlert(Activity _context, string title, string message)
+		{
+			bool result = true;
+			
+			AlertDialog.Builder builder1 = new AlertDialog.Builder(_context);
+            builder1.SetMessage(message);
+            builder1.SetTitle(title);
+            // The back key and outside taps do not close the dialog; only Ok does.
+            builder1.SetCancelable(false);
+            builder1.SetPositiveButton("Ok", (sender, args) => { result = false; });
+			
+			AlertDialog alert11 = builder1.Create();
+            alert11.Show();
+			
+			return result;
+		}
+	}
+}
