@@ -10,11 +10,9 @@ using Android.Graphics;
 using System.Linq;
 using MonoDroid.UrlImageStore;
 using Android.Content.PM;
-using Java.IO;
 using TALVAVAN.Core.Helpers;
 using TALVAVAN.Core;
 using TALVAVAN.Core.Database;
-using Java.Net;
 using System.Net.NetworkInformation;
 
 
@@ -33,6 +31,7 @@ namespace TALVAVAN
 			SetContentView (Resource.Layout.CompanyInfoDetail);
 
 			Button btn = FindViewById<Button>(Resource.Id.CIButton);
+			btn.Click += delegate { StartActivity(typeof(GoogleMapsActivity)); };
 			TextView _companyInfoAddress = FindViewById<TextView>(Resource.Id.CIAddress);
 			View myView = FindViewById(Resource.Id.layoutCompanyInfo);
 			myView.SetBackgroundColor(App.CustomBackGroundColor());

@@ -13,10 +13,8 @@ using System.Collections.Generic;
 using TALVAVAN.Core.Database;
 using Android.Content;
 using System.Linq;
-using Android.Text.Method;
 using Android.Content.PM;
 using TALVAVAN.Globals;
-using TALVAVAN.Helpers;
 
 namespace TALVAVAN
 {

@@ -21,7 +21,6 @@ using System.Net;
 
 using Gcm.Client;
 using Android.Util;
-using Java.Net;
 using MonoDroid.UrlImageStore;
 
 namespace TALVAVAN
@@ -138,7 +137,7 @@ namespace TALVAVAN
 				if (intent != null && intent.Extras != null) {
 					foreach(var key in intent.Extras.KeySet ())
 					{
-						Console.WriteLine("Key: {0}, Value: {1}");
+						Console.WriteLine("Key: {0}, Value: {1}", key, intent.Extras.Get(key));
 					}
 				}
 				// Either extra may be missing, giving null title or text in the notification.
@@ -307,15 +306,13 @@ namespace TALVAVAN
 	
 							String CompanyUrl = Utilities.GetUrlToOpen(currentRecord.First().imageCompanyUrl);									
 
-							// Only links starting with "http:" are opened; "https:" and other
+							// Only links starting with "http:" or "https:" are opened; other
 							// schemes do nothing on click.
-							if (CompanyUrl.StartsWith("http:"))
+							if (CompanyUrl.StartsWith("http:") || CompanyUrl.StartsWith("https:"))
 							{
 								try
 								{
-									// The raw database value is opened, not the result of
-									// GetUrlToOpen checked above.
-									using (var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse( currentRecord.First().imageCompanyUrl)))
+									using (var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(CompanyUrl)))
 									{
 										StartActivity(intent);
 									}
@@ -338,7 +335,7 @@ namespace TALVAVAN
 			int buttonShape = (int)currentRecord.First().butonShape;
 			int buttonGradientType = (int)currentRecord.First().buttonGradientType;
 
-			var aboutActivity= new Intent(this, typeof(AboutActivity));
+			var aboutActivity= new Intent(this, typeof(CompanyInfoDetail));
 			aboutActivity.AddFlags(ActivityFlags.NewTask);
 			View tabViewabout = (View)new TabHelper(this,
 			                   Resource.Drawable.mytabbackactive,

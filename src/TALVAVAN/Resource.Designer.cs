@@ -252,7 +252,7 @@ namespace TALVAVAN {
 			public const int ic_tab_artists_white = 2130837547;
 			
 			// aapt resource value: 0x7f02002c
-			public const int icon = 2130837548;
+			public const int Icon = 2130837548;
 			
 			// aapt resource value: 0x7f02002d
 			public const int IconTALVAVAN = 2130837549;
@@ -361,6 +361,15 @@ namespace TALVAVAN {
 			
 			// aapt resource value: 0x7f02004f
 			public const int yourlogohere = 2130837583;
+			
+			// aapt resource value: 0x7f020052
+			public const int ic_action_picture = 2130837586;
+			
+			// aapt resource value: 0x7f020053
+			public const int mytabbackactive = 2130837587;
+			
+			// aapt resource value: 0x7f020054
+			public const int pin = 2130837588;
 			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -690,6 +699,39 @@ namespace TALVAVAN {
 			// aapt resource value: 0x7f08002e
 			public const int widget28 = 2131230766;
 			
+			// aapt resource value: 0x7f08006a
+			public const int CIButton = 2131230826;
+			
+			// aapt resource value: 0x7f08006b
+			public const int CIAddress = 2131230827;
+			
+			// aapt resource value: 0x7f08006c
+			public const int layoutCompanyInfo = 2131230828;
+			
+			// aapt resource value: 0x7f08006d
+			public const int llBackground = 2131230829;
+			
+			// aapt resource value: 0x7f08006e
+			public const int tvLoading = 2131230830;
+			
+			// aapt resource value: 0x7f08006f
+			public const int mapview = 2131230831;
+			
+			// aapt resource value: 0x7f080070
+			public const int companylogo = 2131230832;
+			
+			// aapt resource value: 0x7f080071
+			public const int MessageIcon = 2131230833;
+			
+			// aapt resource value: 0x7f080072
+			public const int Title = 2131230834;
+			
+			// aapt resource value: 0x7f080073
+			public const int StartDate = 2131230835;
+			
+			// aapt resource value: 0x7f080074
+			public const int EndDate = 2131230836;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -737,7 +779,7 @@ namespace TALVAVAN {
 			public const int loader_layout = 2130903051;
 			
 			// aapt resource value: 0x7f03000c
-			public const int Main = 2130903052;
+			public const int main = 2130903052;
 			
 			// aapt resource value: 0x7f03000d
 			public const int mapview = 2130903053;
@@ -753,6 +795,18 @@ namespace TALVAVAN {
 			
 			// aapt resource value: 0x7f030011
 			public const int TabLayout = 2130903057;
+			
+			// aapt resource value: 0x7f030012
+			public const int CompanyInfoDetail = 2130903058;
+			
+			// aapt resource value: 0x7f030013
+			public const int Gallery = 2130903059;
+			
+			// aapt resource value: 0x7f030014
+			public const int GoogleMaps = 2130903060;
+			
+			// aapt resource value: 0x7f030015
+			public const int ListRowLayout = 2130903061;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1061,6 +1115,9 @@ namespace TALVAVAN {
 			
 			// aapt resource value: 0x7f040024
 			public const int wordpress_subpath = 2130968612;
+			
+			// aapt resource value: 0x7f04005f
+			public const int GalleryPleaseWait = 2130968671;
 			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -59,9 +59,9 @@ namespace TALVAVAN
                 else
                 {
                     Android.App.AlertDialog.Builder dialog = new Android.App.AlertDialog.Builder(this);
-                    // The no-internet case gets the licence caption as its title, and every other
+                    // The licence case gets the licence caption as its title, and every other
                     // case gets the info caption.
-                    if (intResult == NO_INTERNET)
+                    if (intResult == NOT_PAID)
                     {
                         dialog.SetTitle(Resource.String.licenseCaption);
                     }
@@ -94,9 +94,10 @@ namespace TALVAVAN
         
         private void DeleteCachedPictures()
         {
-            // The result is overwritten after the reload in DoInit, and no pictures are removed
-            // here.
+            // Clears the logo and background cache that MainActivity fills, so a changed picture
+            // is downloaded again. The result is overwritten after the reload in DoInit.
             listCompanyInfo = DatabaseHelper.SelectCompanyInfo("Select * FROM CompanyInfo;");
+            new UrlImageStore<string>(100, "LogoPics", null, (img, id) => img, 4).DeleteCachedFiles();
         }
 
         private int DoInit()

@@ -5,9 +5,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Java.Net;
-using Java.IO;
-using Android.Text;
 using TALVAVAN.Core;
 
 namespace TALVAVAN.Core

@@ -407,6 +407,7 @@ namespace TALVAVAN.Core.Helpers
                 _items.graphRefresh = _json.graphRefresh;
                 _items.imageCompanyUrl = _json.imageCompanyUrl;
                 _items.defaultTab = _json.defaultTab;
+                _items.FacebookCode = _json.FacebookCode;
 
                 lock (locker)
                 {

@@ -1,0 +1,9 @@
+namespace TALVAVAN.Core.SQLite
+{
+	public class SQLiteConnection : global::SQLite.SQLiteConnection
+	{
+		public SQLiteConnection(string databasePath) : base(databasePath)
+		{
+		}
+	}
+}
