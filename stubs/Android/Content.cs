@@ -145,7 +145,6 @@ namespace Android.Content.PM
 
 	public class PackageInfo
 	{
-		public string PackageName { get; internal set; }
 		public string VersionName { get; internal set; }
 	}
 
@@ -167,7 +166,7 @@ namespace Android.Content.PM
 			{
 				throw new NameNotFoundException(packageName);
 			}
-			return new PackageInfo { PackageName = packageName, VersionName = (string)manifest.Attribute(android + "versionName") };
+			return new PackageInfo { VersionName = (string)manifest.Attribute(android + "versionName") };
 		}
 
 		public class NameNotFoundException : Exception

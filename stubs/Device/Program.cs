@@ -132,7 +132,7 @@ namespace Device
 			}
 			foreach (string e in Host.Events)
 			{
-				Console.WriteLine("[" + e.Replace(": ", "] "));
+				Console.WriteLine("[" + e.Substring(0, e.IndexOf(':')) + "]" + e.Substring(e.IndexOf(':') + 1));
 			}
 			Host.Events.Clear();
 			Console.WriteLine("(network " + (Host.NetworkConnected ? "on" : "off") + ")");
