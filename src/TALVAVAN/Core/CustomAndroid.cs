@@ -1,6 +1,7 @@
 using Android.App;
 using Android.Content;
 using Android.Net;
+using TALVAVAN.Core.Helpers;
 
 namespace TALVAVAN.Core
 {
@@ -20,11 +21,8 @@ namespace TALVAVAN.Core
 		{
 			if (!hasActiveInternetConnection(activity))
 			{
-				new AlertDialog.Builder(activity)
-					.SetTitle(Resource.String.inetNoConnection)
-					.SetMessage(Resource.String.inetNoConnectionMsg)
-					.SetNeutralButton(Resource.String.ConfirmOk, delegate { })
-					.Show();
+				DialogHelper.ShowOKAlert(activity, activity.Resources.GetString(Resource.String.inetNoConnection),
+					activity.Resources.GetString(Resource.String.inetNoConnectionMsg));
 			}
 		}
 	}
