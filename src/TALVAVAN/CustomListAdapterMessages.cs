@@ -185,6 +185,8 @@ namespace TALVAVAN
 				
 				if (strStart != string.Empty)
 					viewHolder.StartDate.SetText(strStart, TextView.BufferType.Normal);
+				else
+					viewHolder.StartDate.SetText(string.Empty, TextView.BufferType.Normal);
 					
 				string strEndDate = App.ConvertIntToDate(info.EventEndDateTime);
 				string strEndTime = App.ConvertIntToTime(info.EventEndDateTime);
@@ -200,6 +202,8 @@ namespace TALVAVAN
 				
 				if (strStart != string.Empty && strEnd != string.Empty)
 					viewHolder.EndDate.SetText(strEnd, TextView.BufferType.Normal);
+				else
+					viewHolder.EndDate.SetText(string.Empty, TextView.BufferType.Normal);
 				
 				strStart = string.Empty;
 				strEnd = string.Empty;

@@ -57,7 +57,7 @@ namespace TALVAVAN
             
             myItemizedOverlay = new MyItemizedOverlay(this, marker);
 
-            info = DatabaseHelper.SelectCompanyInfo("Select * FROM CompanyInfo;").FirstOrDefault();
+            info = DatabaseHelper.SelectCompanyInfo("Select * FROM CompanyInfo;").FirstOrDefault() ?? new CompanyInfo();
 
             // Only the first CompanyInfo row is shown, and only when its Id is positive.
             if (info.Id > 0)

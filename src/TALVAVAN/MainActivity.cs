@@ -118,6 +118,7 @@ namespace TALVAVAN
 				{
 					// The response is only ended to finish the request; its content is not read.
 					WebResponse response = http.EndGetResponse(result);
+					response.Close();
 										
 				}
 				catch(Exception ex)
@@ -428,15 +429,16 @@ namespace TALVAVAN
 				}
 				
 			}
-			// Maps tab positions to defaultTab values: "Info" is 0, each existing tab row adds 1
-			// to 3, the gallery is 4. With two tab rows the list is [0,1,2,4], so defaultTab 4
-			// selects position 3.
+			// Maps tab positions to defaultTab values: "Info" is 0, each shown tab row adds its
+			// number 1 to 3, the gallery is 4. With only the first two rows shown the list is
+			// [0,1,2,4], so defaultTab 4 selects position 3.
 			List<int> defaultIndex = new List<int>();
 			defaultIndex.Add (0);
-			// Positions count tab rows, not tabs actually added, so a hidden or blank tab shifts
-			// later tabs against this list.
+			// Hidden or blank tab rows got no tab above, so they take no position here.
 			for (int i = 0; i < currentTabRecord.Count; i++)
 			{
+				if (currentTabRecord[i].ShowTab != 1 || currentTabRecord[i].TabName.Equals (string.Empty))
+					continue;
 				switch (i)
 				{
 				case (0):

@@ -48,7 +48,7 @@ namespace TALVAVAN
                         break;
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex) { strMessage = ex.Message; }
             finally
             {
                 if (bOkToContinue)
@@ -110,11 +110,9 @@ namespace TALVAVAN
             if (Core.CustomAndroid.hasActiveInternetConnection(this))
             {
                 DeleteCachedPictures();
-                DatabaseHelper.TruncateTable("CompanyInfo");
             }
-            // Connectivity is checked again here, so the table can be truncated above and then
-            // left empty if the connection drops before the reload; that empty table leads to the
-            // no-internet result below.
+            // Connectivity is checked again here; the reload replaces the stored company only
+            // when the download succeeds, so a dropped connection keeps the last one.
             if (Core.CustomAndroid.hasActiveInternetConnection(this))
             {
                 XMLHelper xmlHelper = new XMLHelper();
@@ -135,8 +133,8 @@ namespace TALVAVAN
             else
             {
                 // An empty CompanyInfo table is the only way this method reports a problem, so a
-                // failed or skipped download always shows the no-internet message, never the
-                // licence one.
+                // failed or skipped download with no company stored shows the no-internet message,
+                // never the licence one.
                 intResult = NO_INTERNET;
             }
 

@@ -38,6 +38,15 @@ namespace TALVAVAN.Tests
 			Assert.Equal("Talvavan Fietsen", info.Name);
 			Assert.Equal("talvavanfietsen", info.FacebookCode);
 			Assert.Equal(new[] { 31, 32, 33 }, DatabaseHelper.SelectAllTabRecords().Select(t => t.TabId));
+			Host.Reset();
+			Edit("companyinfo.json", "\"buttonShape\": 1", "\"buttonShape\": \"round\"");
+			Edit("tabs.json", "\"ShowTab\": 1", "\"ShowTab\": \"yes\"");
+
+			Launch();
+
+			Assert.IsType<MainActivity>(Host.Top);
+			Assert.Equal("Talvavan Fietsen", DatabaseHelper.SelectCompanyInfo("Select * FROM CompanyInfo;").Single().Name);
+			Assert.Equal(new[] { 31, 32, 33 }, DatabaseHelper.SelectAllTabRecords().Select(t => t.TabId));
 		}
 
 		[Fact]
@@ -51,6 +60,12 @@ namespace TALVAVAN.Tests
 			Assert.StartsWith("No internet connection.", dialog.Message);
 			Assert.True(Host.Click("OK"));
 			Assert.Empty(Host.Activities);
+			Host.Reset();
+			File.WriteAllText(Path.Combine(Personal, "TALVAVAN.DB3"), "not a database");
+
+			Launch();
+
+			Assert.Equal("file is not a database", Host.Dialogs.Single().Message);
 		}
 
 		[Fact]
@@ -104,6 +119,7 @@ namespace TALVAVAN.Tests
 		[Fact]
 		public void MessageTabsListTheirMessagesWithPictures()
 		{
+			Edit("messages.json", "\"1801922400\",\n  \"EventEndDateTime\": \"1801929600\"", "\"\",\n  \"EventEndDateTime\": \"\"");
 			Launch();
 
 			Assert.IsType<Tab1Activity>(Host.Focused);
@@ -119,6 +135,15 @@ namespace TALVAVAN.Tests
 			Assert.Equal(new[] { "Toertocht", "Open dag" }, Rows().Select(r => r.Split('|')[0]));
 			Assert.Equal(App.ConvertIntToDate(1799487000) + " " + App.ConvertIntToTime(1799487000), Rows()[0].Split('|')[1]);
 			Assert.Equal(" - " + App.ConvertIntToDate(1799499600) + " " + App.ConvertIntToTime(1799499600), Rows()[0].Split('|')[2]);
+
+			SelectTab(3);
+			lock (Host.UiLock)
+			{
+				ListView list = Find<ListView>("listView");
+				list.Adapter.GetView(1, list.Children.First(), list);
+
+				Assert.Equal("Band plakken||", Rows()[0]);
+			}
 		}
 
 		[Fact]
@@ -141,6 +166,12 @@ namespace TALVAVAN.Tests
 			Assert.Equal(51865632, pin.Point.LatitudeE6);
 			Assert.Equal(4660395, pin.Point.LongitudeE6);
 			Assert.Same(pin.Point, view.Controller.Center);
+			Host.Back();
+			DatabaseHelper.TruncateTable("CompanyInfo");
+
+			Assert.True(Host.Click("CIButton"));
+
+			Assert.Empty(Find<MapView>("mapview").Overlays);
 		}
 
 		[Fact]

@@ -44,10 +44,12 @@ namespace TALVAVAN.Tests
 		[Fact]
 		public void MessageSyncKeepsTheLastUpdatePerTabDropsInactiveMessagesAndRestartsForAnotherApp()
 		{
+			Edit("tabs.json", "\"AppId\": 241,\n  \"TabId\": 33", "\"AppId\": 999,\n  \"TabId\": 33");
 			DatabaseHelper.InitDB();
 			var xml = new XMLHelper();
 			xml.InsertTabXMLIntoDB();
 
+			xml.InsertMessageXMLIntoDB(3);
 			xml.InsertMessageXMLIntoDB(1);
 
 			SynchTable sync = DatabaseHelper.SelectSynchTable().Single();
@@ -70,6 +72,10 @@ namespace TALVAVAN.Tests
 			Assert.Equal(App.AppId, sync.AppId);
 			Assert.Equal(0, sync.DateTimeMessagesTab1);
 			Assert.Equal(1765100202, sync.DateTimeMessagesTab2);
+
+			DatabaseHelper.DeleteObject(DatabaseHelper.SelectMessages("select * from Messages where MessageIdServer = 102").Single());
+
+			Assert.Equal(new[] { 103, 201, 202 }, DatabaseHelper.SelectMessages("select * from Messages order by MessageIdServer").Select(m => m.MessageIdServer));
 		}
 
 		[Fact]

@@ -149,6 +149,7 @@ namespace TALVAVAN.Core
 		private int[] col;
 		private GradientDrawable.Orientation ori;
 		public GradientHelper (GradientDrawable.Orientation orientation,  int[] color)
+			: base (orientation, color)
 		{
 			this.col = color;
 			this.ori = orientation;

@@ -84,7 +84,7 @@ namespace TALVAVAN.Core.Database
 		{
 			lock (locker) {
 				using (var db = new TALVAVAN.Core.SQLite.SQLiteConnection (DBPath)) {
-					var value = db.Delete<object> (_obj);
+					var value = db.Delete (_obj);
 					db.Close ();
 					return value;
 				}

@@ -65,7 +65,7 @@ namespace TALVAVAN.Core.Helpers
 
             int vTabId = 0;
             List<Tabs> _Tabs = DatabaseHelper.SelectTabs("Select * FROM Tabs");
-            if (_Tabs.Count > 0) vTabId = _Tabs[TabId - 1].TabId;
+            if (_Tabs.Count >= TabId) vTabId = _Tabs[TabId - 1].TabId;
             XmlDocument XmlDocument = new XmlDocument();
 
             string xml = string.Empty;
@@ -245,11 +245,6 @@ namespace TALVAVAN.Core.Helpers
             }
 
 
-            if (!DecodeError)
-            {
-                DatabaseHelper.DeleteRecord("Delete FROM Tabs");
-            }
-
             Tabs _items;
             int _idCounter = 0;
             List<jsonTabs> _jsonTabs = null;
@@ -265,6 +260,11 @@ namespace TALVAVAN.Core.Helpers
 
             if (_jsonTabs == null)
                 return;
+
+            if (!DecodeError)
+            {
+                DatabaseHelper.DeleteRecord("Delete FROM Tabs");
+            }
 
             foreach (jsonTabs _json in _jsonTabs)
             {
@@ -302,7 +302,6 @@ namespace TALVAVAN.Core.Helpers
 
         public void InsertCompanyInfoXMLIntoDB()
         {
-            DatabaseHelper.TruncateTable("CompanyInfo");
             long LastUpdate = 0;
 
             XmlDocument XmlDocument = new XmlDocument();
@@ -352,6 +351,8 @@ namespace TALVAVAN.Core.Helpers
 
             if (_jsonCompanyInfo == null)
                 return;
+
+            DatabaseHelper.TruncateTable("CompanyInfo");
 
             foreach (jsonCompanyInfo _json in _jsonCompanyInfo)
             {
