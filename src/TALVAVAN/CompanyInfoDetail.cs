@@ -13,6 +13,7 @@ using Android.Content.PM;
 using TALVAVAN.Core.Helpers;
 using TALVAVAN.Core;
 using TALVAVAN.Core.Database;
+using TALVAVAN.Globals;
 using System.Net.NetworkInformation;
 
 
@@ -36,7 +37,7 @@ namespace TALVAVAN
 			View myView = FindViewById(Resource.Id.layoutCompanyInfo);
 			myView.SetBackgroundColor(App.CustomBackGroundColor());
 
-			List<CompanyInfo> lstCompanyInfo = DatabaseHelper.SelectCompanyInfo ("Select * FROM CompanyInfo;");
+			List<CompanyInfo> lstCompanyInfo = DatabaseHelper.SelectCompanyInfo (Constant.SQL_SELECT_COMPANYINFO);
 			// Only the first CompanyInfo row is used; with no rows the address keeps the layout's
 			// default text.
 			if (lstCompanyInfo.Count > 0) 

@@ -6,6 +6,7 @@ using MonoDroid.UrlImageStore;
 using Android.Graphics.Drawables;
 using TALVAVAN.Core;
 using TALVAVAN.Core.Database;
+using TALVAVAN.Globals;
 using System;
 using TALVAVAN.Models;
 
@@ -61,7 +62,7 @@ namespace TALVAVAN
 		public int Reload()
 		{	
 			urlImageStore.DeleteCachedFiles();
-			items = DatabaseHelper.SelectMessages(string.Format("SELECT * FROM {0} WHERE TabId = {1} ORDER BY {2};", _tableName, tabID, sortOrder));			
+			items = DatabaseHelper.SelectMessages(string.Format(Constant.SQL_SELECT_FROM_TABLE, _tableName, tabID, sortOrder));			
 
 			return items.Count;
 		}
@@ -70,7 +71,7 @@ namespace TALVAVAN
 		// tabsortorder is lijst met sortordes op basis van tabId selecteer juiste sortering voor huidige tab.
 		private string  getSortOrder(int TabId)
 		{
-			tabSortOrder = DatabaseHelper.SelectTabs("SELECT * FROM Tabs;");
+			tabSortOrder = DatabaseHelper.SelectTabs(Constant.SQL_SELECT_TABS);
 			
 		    // TabId counts from 1 and the list from 0, so tab 1 reads the first row returned from
 		    // Tabs.
@@ -90,18 +91,18 @@ namespace TALVAVAN
 			// Only SortOrder values 0 to 5 are mapped here.
 			var dict = new Dictionary<int, string>();
 			
-			dict.Add(0, "CreatedDate Desc");
-			dict.Add(1, "CreatedDate Asc");
-			dict.Add(2, "EventStartDateTime Desc");
-			dict.Add(3, "EventStartDateTime Asc");
-			dict.Add(4, "Title Asc");
-			dict.Add(5, "Title Desc");
+			dict.Add(0, Constant.CREATEDDATE_DESC);
+			dict.Add(1, Constant.CREATEDDATE_ASC);
+			dict.Add(2, Constant.EVENTSTARTDATETIME_DESC);
+			dict.Add(3, Constant.EVENTSTARTDATETIME_ASC);
+			dict.Add(4, Constant.TITLE_ASC);
+			dict.Add(5, Constant.TITLE_DESC);
 			
 			value = dict[order];				
 				
 			if (value == string.Empty)
 			{
-				value = "CreatedDate Desc";
+				value = Constant.CREATEDDATE_DESC;
 			}
 			
 			return value;

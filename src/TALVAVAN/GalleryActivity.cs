@@ -36,7 +36,7 @@ namespace TALVAVAN
 
 
 
-			currentRecord = DatabaseHelper.SelectCompanyInfo ("Select * FROM CompanyInfo;");
+			currentRecord = DatabaseHelper.SelectCompanyInfo (Constant.SQL_SELECT_COMPANYINFO);
 
             llBackground = FindViewById<LinearLayout>(Resource.Id.llBackground);
             tvLoading = FindViewById<TextView>(Resource.Id.tvLoading);

@@ -11,6 +11,7 @@ using Android.Graphics.Drawables;
 using Android.Content.PM;
 using TALVAVAN.Core;
 using TALVAVAN.Core.Database;
+using TALVAVAN.Globals;
 
 namespace TALVAVAN
 {
@@ -57,7 +58,7 @@ namespace TALVAVAN
             
             myItemizedOverlay = new MyItemizedOverlay(this, marker);
 
-            info = DatabaseHelper.SelectCompanyInfo("Select * FROM CompanyInfo;").FirstOrDefault() ?? new CompanyInfo();
+            info = DatabaseHelper.SelectCompanyInfo(Constant.SQL_SELECT_COMPANYINFO).FirstOrDefault() ?? new CompanyInfo();
 
             // Only the first CompanyInfo row is shown, and only when its Id is positive.
             if (info.Id > 0)

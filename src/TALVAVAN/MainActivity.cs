@@ -52,7 +52,7 @@ namespace TALVAVAN
 			}
 			 // Both GcmService and GcmClient.Register in OnCreate read this array, so registration
 			 // and message handling always use the same sender ids.
-			 public static string[] SENDER_IDS = new[] { "YOUR_GCM_SENDER_ID" };
+			 public static string[] SENDER_IDS = new[] { Constant.googleProjectId };
 		}
 			 
 		[Service] //Must use the service tag
@@ -88,7 +88,7 @@ namespace TALVAVAN
 					}
 					// Values are joined into the query string without escaping, so a token or
 					// version holding '&' or '=' would split into extra parameters.
-					string publickey = "https://www.appmaker.example/manager/registerDevice.php?OS=" + os + "&deviceToken=" + registrationId +
+					string publickey = Constant.registrationUrl + "?OS=" + os + "&deviceToken=" + registrationId +
 						"&osVersion=" + osVersion + "&appVersion=" + appVersion + "&appId=" + App.AppId;
 					
 					Console.WriteLine("Push Registration: " + publickey);
@@ -231,7 +231,7 @@ namespace TALVAVAN
 			var sdCardPath = System.Environment.GetFolderPath (System.Environment.SpecialFolder.Personal);
 			
 			var picsPath = System.IO.Path.Combine (
-				sdCardPath, "Caches/Pictures/MessagePics");
+				sdCardPath, Constant.PIC_BASE_DIR + "MessagePics");
 
 			List<Messages> deletedmessages = DatabaseHelper.SelectMessages("select * from Messages where deletedRecord = 1 and Active = 0 ");
 			// No separator is added after picsPath, so index 0 and file "a.jpg" give
@@ -257,7 +257,7 @@ namespace TALVAVAN
 				}
 			}
 			
-			currentRecord = DatabaseHelper.SelectCompanyInfo("Select * FROM CompanyInfo;");
+			currentRecord = DatabaseHelper.SelectCompanyInfo(Constant.SQL_SELECT_COMPANYINFO);
 			if (currentRecord.Count > 0)
 			{
 

@@ -3,6 +3,7 @@ using Android.Content.PM;
 using Android.OS;
 using TALVAVAN.Core.Database;
 using TALVAVAN.Core.Helpers;
+using TALVAVAN.Globals;
 using MonoDroid.UrlImageStore;
 using Android.Graphics.Drawables;
 using System.Collections.Generic;
@@ -96,7 +97,7 @@ namespace TALVAVAN
         {
             // Clears the logo and background cache that MainActivity fills, so a changed picture
             // is downloaded again. The result is overwritten after the reload in DoInit.
-            listCompanyInfo = DatabaseHelper.SelectCompanyInfo("Select * FROM CompanyInfo;");
+            listCompanyInfo = DatabaseHelper.SelectCompanyInfo(Constant.SQL_SELECT_COMPANYINFO);
             new UrlImageStore<string>(100, "LogoPics", null, (img, id) => img, 4).DeleteCachedFiles();
         }
 
@@ -121,7 +122,7 @@ namespace TALVAVAN
                 xmlHelper.InsertTabXMLIntoDB();                
             }
 
-            listCompanyInfo = DatabaseHelper.SelectCompanyInfo("Select * FROM CompanyInfo;");
+            listCompanyInfo = DatabaseHelper.SelectCompanyInfo(Constant.SQL_SELECT_COMPANYINFO);
 
             if (listCompanyInfo.Count > 0)
             {

@@ -4,6 +4,7 @@ using System.IO;
 using Mono.Data.Sqlite;
 using TALVAVAN.Core.SQLite;
 using TALVAVAN.Core;
+using TALVAVAN.Globals;
 using TALVAVAN.Models;
 
 namespace TALVAVAN.Core.Database
@@ -16,7 +17,7 @@ namespace TALVAVAN.Core.Database
 		/// </summary>
 		static object locker = new object ();
 		private const int DATABASE_VERSION = 1;
-		private static string _dbPath = Path.Combine(Environment.GetFolderPath (Environment.SpecialFolder.Personal), "TALVAVAN.DB3");
+		private static string _dbPath = Path.Combine(Environment.GetFolderPath (Environment.SpecialFolder.Personal), Constant.DATABASE_NAME);
 		/// <summary>
 		/// Gets the DB path.
 		/// </summary>
