@@ -80,7 +80,7 @@ namespace TALVAVAN
 				try
 				{
 					string os = "Android";
-					string osVersion = Android.OS.Build.VERSION.Release.ToString();
+					string osVersion = Android.OS.Build.VERSION.Release;
 					string appVersion = "1.xx";
 					if(info != null)
 					{
@@ -196,10 +196,6 @@ namespace TALVAVAN
 			GcmClient.Register (this, MainActivity.GcmBroadcastReceiver.SENDER_IDS);
 			 
 			//CLEAN DATABASE first. Remove blank tabs.
-			var tab1 = string.Empty;
-	        var tab2 = string.Empty;
-			var tab3 = string.Empty;
-
 			// The shared tab names are reset first so names from an earlier launch do not survive
 			// when the table now holds fewer rows.
 			TALVAVAN.Core.App.Tab3 = string.Empty;
@@ -213,16 +209,13 @@ namespace TALVAVAN
 				switch (i)
 				{
 					case (0):
-						tab1 = currentTabRecord[i].TabName;
-						TALVAVAN.Core.App.Tab1 = tab1;
+						TALVAVAN.Core.App.Tab1 = currentTabRecord[i].TabName;
 						break;
 					case (1):
-						tab2 = currentTabRecord[i].TabName;
-						TALVAVAN.Core.App.Tab2 = tab2;
+						TALVAVAN.Core.App.Tab2 = currentTabRecord[i].TabName;
 						break;
 					case (2):
-						tab3 = currentTabRecord[i].TabName;
-						TALVAVAN.Core.App.Tab3 = tab3;
+						TALVAVAN.Core.App.Tab3 = currentTabRecord[i].TabName;
 						break;
 				}
 			}
@@ -333,12 +326,12 @@ namespace TALVAVAN
 			// These reads assume a CompanyInfo row, although the block above allows for none.
 			Android.Graphics.Color colorButtonActive = Android.Graphics.Color.ParseColor(currentRecord.First().colorbutton);
 			Android.Graphics.Color colorButtonInActive = Android.Graphics.Color.ParseColor(currentRecord.First().colorbuttoninactive);
-			int buttonShape = (int)currentRecord.First().butonShape;
-			int buttonGradientType = (int)currentRecord.First().buttonGradientType;
+			int buttonShape = currentRecord.First().butonShape;
+			int buttonGradientType = currentRecord.First().buttonGradientType;
 
 			var aboutActivity= new Intent(this, typeof(CompanyInfoDetail));
 			aboutActivity.AddFlags(ActivityFlags.NewTask);
-			View tabViewabout = (View)new TabHelper(this,
+			View tabViewabout = new TabHelper(this,
 			                   Resource.Drawable.mytabbackactive,
 			                   Resource.Drawable.mytabbackactive,
 			                   "Info",
@@ -357,7 +350,7 @@ namespace TALVAVAN
 			if (!(App.Tab1.Equals (string.Empty)) && currentTabRecord[0].ShowTab == 1) {
 				var tab1Activity = new Intent (this, typeof(Tab1Activity));
 				tab1Activity.AddFlags (ActivityFlags.NewTask);
-				View tabView1 = (View)new TabHelper (this,
+				View tabView1 = new TabHelper (this,
 			                                   Resource.Drawable.mytabbackactive,
 			                                   Resource.Drawable.mytabbackactive,
 			                                   App.Tab1,
@@ -374,7 +367,7 @@ namespace TALVAVAN
 			if (!(App.Tab2.Equals (string.Empty)) && currentTabRecord[1].ShowTab == 1) {
 				var tab2Activity = new Intent (this, typeof(Tab2Activity));
 				tab2Activity.AddFlags (ActivityFlags.NewTask);
-				View tabView2 = (View)new TabHelper (this,
+				View tabView2 = new TabHelper (this,
 				                                   Resource.Drawable.mytabbackactive,
 				                                   Resource.Drawable.mytabbackactive,
 				                                   App.Tab2,
@@ -391,7 +384,7 @@ namespace TALVAVAN
 			if (!(App.Tab3.Equals (string.Empty)) && currentTabRecord[2].ShowTab == 1) {
 				var tab3Activity = new Intent (this, typeof(Tab3Activity));
 				tab3Activity.AddFlags (ActivityFlags.NewTask);
-				View tabView3 = (View)new TabHelper (this,
+				View tabView3 = new TabHelper (this,
 				                                   Resource.Drawable.mytabbackactive,
 				                                   Resource.Drawable.mytabbackactive,
 				                                   App.Tab3,
@@ -413,7 +406,7 @@ namespace TALVAVAN
 	                //Add the photogallery Facebook tab
 					var fotogalerijActivity = new Intent (this, typeof(GalleryActivity));
 	                fotogalerijActivity.AddFlags (ActivityFlags.NewTask);
-					View tabViewFotoGalerij = (View)new TabHelper (this,
+					View tabViewFotoGalerij = new TabHelper (this,
 					                                             Resource.Drawable.mytabbackactive,
 					                                             Resource.Drawable.mytabbackactive,
 					                                             "Gallery",

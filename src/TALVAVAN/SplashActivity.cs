@@ -88,9 +88,7 @@ namespace TALVAVAN
 
         private int Init()
         {            
-            int intResult = 0;           
-            intResult = DoInit();                  
-            return(intResult);
+            return DoInit();
         }        
         
         private void DeleteCachedPictures()

@@ -1,6 +1,5 @@
 using System;
 using TALVAVAN.Core.Database;
-using System.Xml;
 using TALVAVAN.Core.SQLite;
 using System.Linq;
 using System.Collections.Generic;
@@ -66,7 +65,6 @@ namespace TALVAVAN.Core.Helpers
             int vTabId = 0;
             List<Tabs> _Tabs = DatabaseHelper.SelectTabs("Select * FROM Tabs");
             if (_Tabs.Count >= TabId) vTabId = _Tabs[TabId - 1].TabId;
-            XmlDocument XmlDocument = new XmlDocument();
 
             string xml = string.Empty;
             if (App.AppId == 227) LastUpdate = 0;
@@ -90,9 +88,6 @@ namespace TALVAVAN.Core.Helpers
 
             DatabaseHelper.DeleteRecord(string.Format("delete from Messages where AppId <> {0} or Active = 0", App.AppId));
 
-            XmlDocument.XmlResolver = null;
-
-
             if (xml != string.Empty)
             {
                 try
@@ -101,8 +96,7 @@ namespace TALVAVAN.Core.Helpers
                 }
                 catch (Exception e)
                 {
-                    string err = e.Message;
-                    Console.WriteLine(err);
+                    Console.WriteLine(e.Message);
                 }
             }
 
@@ -210,8 +204,6 @@ namespace TALVAVAN.Core.Helpers
 
         public void InsertTabXMLIntoDB()
         {
-            XmlDocument XmlDocument = new XmlDocument();
-
             string xml = string.Empty;
             try
             {
@@ -254,8 +246,7 @@ namespace TALVAVAN.Core.Helpers
             }
             catch (JsonException e)
             {
-                string err = e.Message;
-                Console.WriteLine("JSON Error: " + err);
+                Console.WriteLine("JSON Error: " + e.Message);
             }
 
             if (_jsonTabs == null)
@@ -304,7 +295,6 @@ namespace TALVAVAN.Core.Helpers
         {
             long LastUpdate = 0;
 
-            XmlDocument XmlDocument = new XmlDocument();
             string xml = string.Empty;
 
             try
@@ -340,13 +330,11 @@ namespace TALVAVAN.Core.Helpers
             List<jsonCompanyInfo> _jsonCompanyInfo = null;
             try
             {
-                string jsonToParse = xml;
-                _jsonCompanyInfo = JsonConvert.DeserializeObject<List<jsonCompanyInfo>>(jsonToParse);
+                _jsonCompanyInfo = JsonConvert.DeserializeObject<List<jsonCompanyInfo>>(xml);
             }
             catch (JsonException e)
             {
-                string err = e.Message;
-                Console.WriteLine("Error: " + err);
+                Console.WriteLine("Error: " + e.Message);
             }
 
             if (_jsonCompanyInfo == null)
