@@ -88,11 +88,11 @@ namespace TALVAVAN
 					}
 					// Values are joined into the query string without escaping, so a token or
 					// version holding '&' or '=' would split into extra parameters.
-					string publickey = Constant.registrationUrl + "?OS=" + os + "&deviceToken=" + registrationId +
+					string registrationUrl = Constant.registrationUrl + "?OS=" + os + "&deviceToken=" + registrationId +
 						"&osVersion=" + osVersion + "&appVersion=" + appVersion + "&appId=" + App.AppId;
 					
-					Console.WriteLine("Push Registration: " + publickey);
-					System.Net.WebRequest http = System.Net.WebRequest.Create(publickey);
+					Console.WriteLine("Push Registration: " + registrationUrl);
+					System.Net.WebRequest http = System.Net.WebRequest.Create(registrationUrl);
 					
 					//Request the download.  This becomes async, AsyncCallback is the
 					//function that will be called when the transfer is complete.
@@ -221,10 +221,10 @@ namespace TALVAVAN
 			}
 
 			// Dump old images
-			var sdCardPath = System.Environment.GetFolderPath (System.Environment.SpecialFolder.Personal);
+			var personalPath = System.Environment.GetFolderPath (System.Environment.SpecialFolder.Personal);
 			
 			var picsPath = System.IO.Path.Combine (
-				sdCardPath, Constant.PIC_BASE_DIR + "MessagePics");
+				personalPath, Constant.PIC_BASE_DIR + "MessagePics");
 
 			List<Messages> deletedmessages = DatabaseHelper.SelectMessages("select * from Messages where deletedRecord = 1 and Active = 0 ");
 			// No separator is added after picsPath, so index 0 and file "a.jpg" give

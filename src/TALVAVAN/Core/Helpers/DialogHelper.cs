@@ -24,15 +24,15 @@ namespace TALVAVAN.Core.Helpers
 		{
 			bool result = true;
 			
-			AlertDialog.Builder builder1 = new AlertDialog.Builder(_context);
-            builder1.SetMessage(message);
-            builder1.SetTitle(title);
+			AlertDialog.Builder builder = new AlertDialog.Builder(_context);
+            builder.SetMessage(message);
+            builder.SetTitle(title);
             // The back key and outside taps do not close the dialog; only Ok does.
-            builder1.SetCancelable(false);
-            builder1.SetPositiveButton("Ok", (sender, args) => { result = false; });
+            builder.SetCancelable(false);
+            builder.SetPositiveButton("Ok", (sender, args) => { result = false; });
 			
-			AlertDialog alert11 = builder1.Create();
-            alert11.Show();
+			AlertDialog alert = builder.Create();
+            alert.Show();
 			
 			return result;
 		}

@@ -66,16 +66,16 @@ namespace TALVAVAN.Core.Helpers
             List<Tabs> _Tabs = DatabaseHelper.SelectTabs("Select * FROM Tabs");
             if (_Tabs.Count >= TabId) vTabId = _Tabs[TabId - 1].TabId;
 
-            string xml = string.Empty;
+            string json = string.Empty;
             if (App.AppId == 227) LastUpdate = 0;
             try
             {
                 using (var client = new GzipWebClient())
                 {
-                    string SQL = string.Format("http://www.appbackend.example/queries/messages_select_utf8.php?LastUpdate={0}&AppId={1}&TabId={2}",
+                    string url = string.Format("http://www.appbackend.example/queries/messages_select_utf8.php?LastUpdate={0}&AppId={1}&TabId={2}",
                                                     this.LastUpdate, App.AppId, vTabId);
-                    Console.WriteLine("*** SQL MESSAGES: " + SQL);
-                    xml = client.DownloadString(SQL);
+                    Console.WriteLine("*** SQL MESSAGES: " + url);
+                    json = client.DownloadString(url);
                 }
             }
             catch (Exception e)
@@ -83,16 +83,16 @@ namespace TALVAVAN.Core.Helpers
                 Console.WriteLine("Download error: " + e.Message);
             }
 
-            if (xml == string.Empty)
+            if (json == string.Empty)
                 return;
 
             DatabaseHelper.DeleteRecord(string.Format("delete from Messages where AppId <> {0} or Active = 0", App.AppId));
 
-            if (xml != string.Empty)
+            if (json != string.Empty)
             {
                 try
                 {
-                    xml = WebUtility.HtmlDecode(xml);
+                    json = WebUtility.HtmlDecode(json);
                 }
                 catch (Exception e)
                 {
@@ -103,7 +103,7 @@ namespace TALVAVAN.Core.Helpers
             List<jsonMessage> _jsonMessages = null;
             try
             {
-                _jsonMessages = JsonConvert.DeserializeObject<List<jsonMessage>>(xml);
+                _jsonMessages = JsonConvert.DeserializeObject<List<jsonMessage>>(json);
             }
             catch (Exception e)
             {
@@ -204,14 +204,14 @@ namespace TALVAVAN.Core.Helpers
 
         public void InsertTabXMLIntoDB()
         {
-            string xml = string.Empty;
+            string json = string.Empty;
             try
             {
                 using (var client = new GzipWebClient())
                 {
-                    string SQL = string.Format("http://www.appbackend.example/queries/tabs_select_utf8.php?AppId={0}", App.AppId);
-                    Console.WriteLine("** SQL TABS: " + SQL);
-                    xml = client.DownloadString(SQL);
+                    string url = string.Format("http://www.appbackend.example/queries/tabs_select_utf8.php?AppId={0}", App.AppId);
+                    Console.WriteLine("** SQL TABS: " + url);
+                    json = client.DownloadString(url);
                 }
             }
             catch (Exception e)
@@ -219,16 +219,16 @@ namespace TALVAVAN.Core.Helpers
                 Console.WriteLine("Download error: " + e.Message);
             }
 
-            if (xml == string.Empty)
+            if (json == string.Empty)
                 return;
 
 
             bool DecodeError = false;
-            if (xml != string.Empty)
+            if (json != string.Empty)
             {
                 try
                 {
-                    xml = WebUtility.HtmlDecode(xml);
+                    json = WebUtility.HtmlDecode(json);
                 }
                 catch (Exception )
                 {
@@ -242,7 +242,7 @@ namespace TALVAVAN.Core.Helpers
             List<jsonTabs> _jsonTabs = null;
             try
             {
-                _jsonTabs = JsonConvert.DeserializeObject<List<jsonTabs>>(xml);
+                _jsonTabs = JsonConvert.DeserializeObject<List<jsonTabs>>(json);
             }
             catch (JsonException e)
             {
@@ -295,15 +295,15 @@ namespace TALVAVAN.Core.Helpers
         {
             long LastUpdate = 0;
 
-            string xml = string.Empty;
+            string json = string.Empty;
 
             try
             {
                 using (var client = new GzipWebClient())
                 {
-                    string SQL = string.Format("http://www.appbackend.example/queries/companyinfo_select_utf8.php?AppId={0}", App.AppId);
-                    Console.WriteLine(" *** SQL COMPINFO: " + SQL);
-                    xml = client.DownloadString(SQL);
+                    string url = string.Format("http://www.appbackend.example/queries/companyinfo_select_utf8.php?AppId={0}", App.AppId);
+                    Console.WriteLine(" *** SQL COMPINFO: " + url);
+                    json = client.DownloadString(url);
                 }
             }
             catch (Exception e)
@@ -311,15 +311,15 @@ namespace TALVAVAN.Core.Helpers
                 Console.WriteLine("Download error: " + e.Message);
             }
 
-            if (xml == string.Empty)
+            if (json == string.Empty)
                 return;
 
 
-            if (xml != string.Empty)
+            if (json != string.Empty)
             {
                 try
                 {
-                    xml = WebUtility.HtmlDecode(xml);
+                    json = WebUtility.HtmlDecode(json);
                 }
                 catch (Exception )
                 {
@@ -330,7 +330,7 @@ namespace TALVAVAN.Core.Helpers
             List<jsonCompanyInfo> _jsonCompanyInfo = null;
             try
             {
-                _jsonCompanyInfo = JsonConvert.DeserializeObject<List<jsonCompanyInfo>>(xml);
+                _jsonCompanyInfo = JsonConvert.DeserializeObject<List<jsonCompanyInfo>>(json);
             }
             catch (JsonException e)
             {
