@@ -157,9 +157,10 @@ namespace TALVAVAN
 			} 
 							
 			viewHolder.Titel.SetText(info.Title, TextView.BufferType.Normal);
-			viewHolder.Titel.SetTextColor(App.CustomTextColor());
-			viewHolder.StartDate.SetTextColor(App.CustomTextColor());
-			viewHolder.EndDate.SetTextColor(App.CustomTextColor());
+			Android.Graphics.Color textColor = App.CustomTextColor();
+			viewHolder.Titel.SetTextColor(textColor);
+			viewHolder.StartDate.SetTextColor(textColor);
+			viewHolder.EndDate.SetTextColor(textColor);
 
 			string strStartDate = string.Empty;
 			string strStartTime = string.Empty;
